@@ -2,11 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BravelandOnline.Core;
-using BravelandOnline.Api;
 using BravelandOnline;
 using PPTech;
-using Rating;
-using PDollarGestureRecognizer;
 using LitJson;
 
 
@@ -51,13 +48,13 @@ public class VkInvitePopup : Popup
             yield return null;
         }
 
-        // On failure the loader stays open and the current slots are kept.
+        // The loader closes whatever the result; on failure the current slots are kept.
+        loader.Close();
         if(!op.IsSuccessful)
         {
             yield break;
         }
 
-        loader.Close();
         _friendsData = op.data;
         SetSlots();
     }

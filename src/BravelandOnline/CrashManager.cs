@@ -126,20 +126,22 @@ public class CrashManager : Singleton<CrashManager> {
 
         _request = Remote.current.ReportErrors(_logDumped);
         _request.OnCompleted(r => {
-            // The in-flight batch is dropped once the request completes, whatever the result.
-            _logDumped.Length = 0;
+            // The in-flight batch is dropped once the server accepts it; after a failure it stays
+            // in memory and in the file, and goes out with the next send or the next start.
+            if (r.IsSuccessful) {
+                _logDumped.Length = 0;
 
-
-            try {
-                if (_log.Length == 0) {
-                    // The file keeps only entries that arrived during the send, or is deleted when
-                    // none did.
-                    if(File.Exists(_file)) File.Delete(_file);
-                } else {
-                    File.WriteAllText(_file, _log.ToString(), Utilities.UTF8Encoding);
+                try {
+                    if (_log.Length == 0) {
+                        // The file keeps only entries that arrived during the send, or is deleted when
+                        // none did.
+                        if(File.Exists(_file)) File.Delete(_file);
+                    } else {
+                        File.WriteAllText(_file, _log.ToString(), Utilities.UTF8Encoding);
+                    }
                 }
+                catch{}
             }
-            catch{}
 
             _request = null;
 

@@ -1,0 +1,3 @@
+namespace BravelandOnline {
+public enum UpdateGameScreenStatus { UpdateAvailable, ServerMaintenance, ExceededOffline, ConnectionFailed }
+} // namespace BravelandOnline

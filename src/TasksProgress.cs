@@ -1,0 +1,4 @@
+/// <summary>
+/// Type of a VkInvitePopupSlot member that nothing uses.
+/// </summary>
+public class TasksProgress {}
