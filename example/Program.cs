@@ -144,7 +144,8 @@ public static class Program {
     }
 
     public static VkInvitePopup InvitePopup() {
-        Player.current.cache.registerType = RegisterType.VK;
+        File.WriteAllText(PlatformUtilities.saveDataDirectory + "/Player.json", JsonMapper.ToJson(new PlayerCache { registerType = RegisterType.VK }));
+        Player.current.Load();
         var slot = Add<VkInvitePopupSlot>();
         var go = slot.gameObject;
         slot.opacityController = Add<PPOpacityController>(go);
