@@ -144,7 +144,7 @@ public static class Program {
     }
 
     public static VkInvitePopup InvitePopup() {
-        File.WriteAllText(PlatformUtilities.saveDataDirectory + "/Player.json", JsonMapper.ToJson(new PlayerCache { registerType = RegisterType.VK }));
+        File.WriteAllText(Player.file, JsonMapper.ToJson(new PlayerCache { registerType = RegisterType.VK }));
         Player.current.Load();
         var slot = Add<VkInvitePopupSlot>();
         var go = slot.gameObject;

@@ -18,9 +18,9 @@ public class Player : GlobalSingleton<Player> {
     public PlayerCache cache = new();
     public bool isLoaded { get; private set; }
     public string userId => cache.userId;
+    public static string file => Path.Combine(PlatformUtilities.saveDataDirectory, "Player.json");
 
     public void Load() {
-        var file = Path.Combine(PlatformUtilities.saveDataDirectory, "Player.json");
         cache = File.Exists(file) ? JsonMapper.ToObject<PlayerCache>(File.ReadAllText(file)) : new PlayerCache();
         isLoaded = true;
     }
