@@ -41,7 +41,7 @@ public class VkInvitePopup : Popup
     public IEnumerator GetFriends(int index)
     {
         LoadingPopup loader = LoadingPopup.Create(Localization.GetMessage("VkInvitePopup.LoadingFriends"), 0.5f, 1f);
-        provider = (VKRegisterProvider)(object)RegisterProvider.GetRegisterProvider(BravelandOnline.Core.Player.current.cache.registerType);
+        provider = (VKRegisterProvider)RegisterProvider.GetRegisterProvider(BravelandOnline.Core.Player.current.cache.registerType);
         var op = provider.GetFriendsFromIndex(index * SlotsNum, SlotsNum);
         while(!op.IsCompleted)
         {
