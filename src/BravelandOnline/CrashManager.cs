@@ -119,7 +119,7 @@ public class CrashManager : Singleton<CrashManager> {
     void Send() {
         if (_request != null) return;
 
-        int counter = ++_logDumpedCounter;
+        ++_logDumpedCounter;
 
         _logDumped.Append(_log.ToString());
         _log.Length = 0;
