@@ -16,7 +16,7 @@ public class ActionRangedHealer : ActionRanged {
 			return;
 		}
 
-		bool flag = SingletonBehaviour<BattleScene>.current.RemoveEffects(target.creature, (CreatureStackEffect a) =>
+		bool dispelled = SingletonBehaviour<BattleScene>.current.RemoveEffects(target.creature, (CreatureStackEffect a) =>
 		{
 			if (a.GetIndication() == CreatureStackEffectIndication.Positive && a.type == CreatureStackEffectType.Casted) {
 				return true;
@@ -24,7 +24,7 @@ public class ActionRangedHealer : ActionRanged {
 			return false;
 		});
 
-		if (flag) {
+		if (dispelled) {
 			var fx = AnimationBase.GetAnimation(dispelAnimation);
 			
 			if (fx) {
